@@ -402,4 +402,39 @@ public class PlayerController : MonoBehaviour
     {
         changeSprite(38);
     }
+
+    /// <summary>
+    /// Move directions as TimeKeeper numbers the beats; Non is its -1 for a miss.
+    /// </summary>
+    public enum Move
+    {
+        Non = -1,
+        Up = 0,
+        Down = 1,
+        Right = 2,
+        Left = 3
+    }
+
+    /// <summary>
+    /// CollisionManager's direction numbers, named for the side of the player that is checked.
+    /// </summary>
+    public enum CollisionDir
+    {
+        Down = 0,
+        Up = 1,
+        Right = 2,
+        Left = 3
+    }
+
+    /// <summary>
+    /// Tile IDs of the stage map's sprite layer.
+    /// </summary>
+    public enum Sprite
+    {
+        clearFlag1 = 1, clearFlag2, clearFlag3, clearFlag4, clearFlag5, clearFlag6, clearFlag7, clearFlag8,
+        doorRed = 17, doorYellow, doorGreen, doorBlue, doorPurple,
+        doorRedOpen, doorYellowOpen, doorGreenOpen, doorBlueOpen, doorPurpleOpen, doorGaming,
+        item1 = 33, item2, item3, item4, item5, item6, item7,
+        newBGM = 53
+    }
 }

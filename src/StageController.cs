@@ -92,6 +92,7 @@ public class StageController : MonoBehaviour {
                 this.transform.position,
                 this.transform.rotation
                 ) as GameObject;
+            timeKeeper.transform.SetParent( this.gameObject.transform );
         }
     }
 
@@ -464,8 +465,10 @@ public class StageController : MonoBehaviour {
     /// ステージを削除
     /// </summary>
     public void Delete() {
-        // Destroys every spawned child. The destruction takes effect at the end of the frame.
+        // Destroys every spawned child, the TimeKeeper among them. The destruction takes effect at
+        // the end of the frame, so each is hidden at once and a rebuild in this frame does not find it.
         foreach( Transform child in transform ) {
+            child.gameObject.SetActive( false );
             Destroy( child.gameObject );
         }
     }

@@ -32,6 +32,9 @@ public class TimeKeeper : MonoBehaviour {
 
     bool collideCheck = true;
 
+    // 移動ボタンに登録したイベント
+    EventTrigger.Entry entry;
+
     void Awake () {
         // 必要データ取得
         bpm = SaveDataManager.CurrentStageBPMLoad();
@@ -56,7 +59,7 @@ public class TimeKeeper : MonoBehaviour {
         Debug.Log ( SaveDataManager.TimingVolumeLoad () );
         BeatOffset = SaveDataManager.TimingVolumeLoad ();
 
-        EventTrigger.Entry entry= new EventTrigger.Entry();
+        entry = new EventTrigger.Entry();
 		entry.eventID = EventTriggerType.PointerDown;
 		entry.callback.AddListener((eventData)=>{MoveButtonClick();});
         GameObject.Find("MoveButton").GetComponent<EventTrigger>().triggers.Add(entry);
@@ -152,6 +155,13 @@ public class TimeKeeper : MonoBehaviour {
             stageController.CollideEnemy();
             collideCheck = false;
         }
+    }
+
+    /// <summary>
+    /// A rebuilt stage makes a new TimeKeeper, so the old one leaves the move button.
+    /// </summary>
+    void OnDestroy () {
+        GameObject.Find("MoveButton").GetComponent<EventTrigger>().triggers.Remove(entry);
     }
 
     /// <summary>
