@@ -71,14 +71,14 @@ public abstract class Play : IDisposable
         Assert.True(Host.Press("MoveButton"));
     }
 
-    protected static Vector2 PlayerTile
+    /// <summary>The map cell of the active object of that name.</summary>
+    protected static Vector2 Tile(string name)
     {
-        get
-        {
-            Vector2 p = GameObject.Find("Player(Clone)").transform.localPosition;
-            return new Vector2(PositionConverter.TransformToSpriteX(p.x), PositionConverter.TransformToSpriteY(p.y));
-        }
+        Vector2 p = GameObject.Find(name).transform.localPosition;
+        return new Vector2(PositionConverter.TransformToSpriteX(p.x), PositionConverter.TransformToSpriteY(p.y));
     }
+
+    protected static Vector2 PlayerTile => Tile("Player(Clone)");
 
     protected static bool Said(string line) => Host.Output.Contains(line);
 
