@@ -7,6 +7,8 @@ using UnityEngine.SceneManagement;
 
 Scenes.Register();
 SceneManager.LoadScene("Command");
+// The first frame runs before any touch can come.
+Host.Step();
 string line;
 while ((line = Console.ReadLine()) != null)
 {
