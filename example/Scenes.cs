@@ -160,12 +160,8 @@ public static class Scenes
         possession.SecondDigitRenderer = Renderer("SecondDigit", star);
         possession.FirstDigitRenderer = Renderer("FirstDigit", star);
 
-        GameObject player = Make("Player");
-        player.AddComponent<SpriteRenderer>();
-        player.AddComponent<PlayerController>();
-        GameObject slime = Make("Slime");
-        slime.AddComponent<SpriteRenderer>();
-        slime.AddComponent<EnemyController>();
+        Piece<PlayerController>("Player", null);
+        Piece<EnemyController>("Slime", null);
 
         Make("jsontest").AddComponent<jsontest>();
     }
@@ -206,7 +202,7 @@ public static class Scenes
         return window;
     }
 
-    static GameObject SpeedLine(GameObject parent, out SpeedLineController controller)
+    static void SpeedLine(GameObject parent, out SpeedLineController controller)
     {
         GameObject speedLine = Make("SpeedLine", parent);
         controller = speedLine.AddComponent<SpeedLineController>();
@@ -218,7 +214,6 @@ public static class Scenes
         {
             line.GetComponent<SpriteRenderer>().sprite = Cell(20);
         }
-        return speedLine;
     }
 
     static GameObject Enemy(string name, GameObject prefabs, bool free)

@@ -30,6 +30,7 @@ public class GameTests : Play
     {
         Stage(1);
         Assert.True(Said("[sound] BGMSource: passepied_120"));
+        Assert.True(Get<AudioSource>("BGMSource").loop);
         WaitUntil(0.27f);
         Assert.EndsWith("sprite=Sprites_44", Shown(Arrows + "Down"));
         WaitUntil(0.52f);
@@ -206,20 +207,27 @@ public class GameTests : Play
         Sprite map = Get<SpriteRenderer>("Map").sprite;
         Assert.Equal("Created", map.name);
         Assert.Equal(512, map.textureRect.height);
+        int[,] layer = XmlReader.LoadFromXml<Map>("StageData/001").GetLayerData("Object");
+        Assert.Equal(49, layer[7, 28]);
+        Assert.Equal(1, layer[9, 26]);
     }
 
     [Fact]
     public void Rebuild_puts_the_stage_back_as_its_map_says()
     {
-        Stage(1);
-        Tap(0);
+        SaveDataManager.SetStarFlag(1, 120, true);
+        Stage(2);
+        Tap(2);
+        Assert.NotNull(GameObject.Find("Slime(Clone)"));
         Click("ReCreateButton");
-        Host.Wait(0.2f);
-        Assert.Equal(new Vector2(7, 28), PlayerTile);
-        Assert.Single(GameObject.FindGameObjectsWithTag("Untagged"), o => o.name == "TimeKeeper(Clone)");
+        Host.Wait(4);
+        Assert.False(StageState.PlayerDead);
+        Assert.Equal(new Vector2(2, 28), PlayerTile);
+        Assert.Null(GameObject.Find("Slime(Clone)"));
+        Assert.Single(Object.FindObjectOfType<StageController>().transform.Cast<Transform>(), t => t.name == "TimeKeeper(Clone)");
         Host.Output.Clear();
-        Tap(0);
-        Assert.Equal(new Vector2(7, 27), PlayerTile);
-        Assert.Single(Host.Output, "[sound] SESource: SE_1キック");
+        Tap(2);
+        Assert.Equal(new Vector2(3, 28), PlayerTile);
+        Assert.Single(Host.Output, "[sound] SESource: SE_3スネア");
     }
 }

@@ -106,7 +106,9 @@ public class MenuTests : Play
         SaveDataManager.SEVolumeSave(4);
         Menu();
         Assert.Equal(3 / 9f, Get<AudioSource>("BGMSource").volume, 4);
-        Click("SoundButton", "OKButton", "SEButton", "OKButton");
+        Click("SoundButton");
+        Assert.Equal(4 / 9f, Get<AudioSource>("SESource").volume, 4);
+        Click("OKButton", "SEButton", "OKButton");
         Assert.True(Get<CursorFlash>("Volume4").CursorFlashEnable);
 
         Click("Volume7", "OKButton");

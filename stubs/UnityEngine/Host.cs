@@ -202,8 +202,8 @@ namespace UnityEngine
             inFrame = false;
             foreach (GameObject gameObject in destroyQueue.ToList())
             {
-                destroy(gameObject);
                 gameObject.transform.SetParent(null);
+                destroy(gameObject);
             }
             objects.RemoveAll(o => o.destroyed);
             destroyQueue.Clear();

@@ -51,7 +51,7 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled = true;
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy && !gameObject.destroyed;
+        public bool isActiveAndEnabled => enabled && !gameObject.destroyed && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -146,8 +146,16 @@ namespace UnityEngine
             Host.objects.Add(this);
         }
 
+        bool active = true;
+
         public Transform transform { get; }
-        public bool activeSelf { get; internal set; } = true;
+
+        /// <summary>Like every use of a destroyed object in Unity, reading it then throws.</summary>
+        public bool activeSelf
+        {
+            get => destroyed ? throw new MissingReferenceException(name + " has been destroyed") : active;
+            internal set => active = value;
+        }
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public T AddComponent<T>() where T : Component, new()
@@ -191,11 +199,17 @@ namespace UnityEngine
     public class Transform : Component, IEnumerable
     {
         internal readonly List<Transform> children = new List<Transform>();
-        public Vector3 localPosition;
+        Vector3 local;
         public Vector3 localScale = new Vector3(1, 1, 1);
         public Quaternion rotation = Quaternion.identity;
 
         public Transform parent { get; private set; }
+
+        public Vector3 localPosition
+        {
+            get => gameObject.destroyed ? throw new MissingReferenceException(name + " has been destroyed") : local;
+            set => local = value;
+        }
 
         public Vector3 position
         {
@@ -216,6 +230,13 @@ namespace UnityEngine
         public Transform FindChild(string name) => children.FirstOrDefault(c => c.name == name);
 
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
     }
 
     public class RectTransform : Transform
