@@ -32,7 +32,8 @@ public class TimeKeeper : MonoBehaviour {
 
     bool collideCheck = true;
 
-    // 移動ボタンに登録したイベント
+    // 移動ボタンと登録したイベント
+    EventTrigger moveTrigger;
     EventTrigger.Entry entry;
 
     void Awake () {
@@ -62,7 +63,8 @@ public class TimeKeeper : MonoBehaviour {
         entry = new EventTrigger.Entry();
 		entry.eventID = EventTriggerType.PointerDown;
 		entry.callback.AddListener((eventData)=>{MoveButtonClick();});
-        GameObject.Find("MoveButton").GetComponent<EventTrigger>().triggers.Add(entry);
+        moveTrigger = GameObject.Find("MoveButton").GetComponent<EventTrigger>();
+        moveTrigger.triggers.Add(entry);
 
         Debug.Log ("元BeatOffset : " + BeatOffset);
         // Reduces the offset to under one eighth note while keeping its sign, e.g. 0.6 s at 0.25 s
@@ -161,7 +163,7 @@ public class TimeKeeper : MonoBehaviour {
     /// A rebuilt stage makes a new TimeKeeper, so the old one leaves the move button.
     /// </summary>
     void OnDestroy () {
-        GameObject.Find("MoveButton").GetComponent<EventTrigger>().triggers.Remove(entry);
+        moveTrigger.triggers.Remove(entry);
     }
 
     /// <summary>
