@@ -46,7 +46,7 @@ public static class DirectionConsideration
         }
         else if (positionDifference.x < 0 && positionDifference.y > 0) // 第2象限
         {
-            dirOrder = (positionDifference.x >= positionDifference.y) ? new[] { 0, 3, 2, 1 } : new[] { 0, 2, 3, 1 };
+            dirOrder = (Mathf.Abs(positionDifference.x) >= positionDifference.y) ? new[] { 0, 3, 2, 1 } : new[] { 0, 2, 3, 1 };
         }
         else
         {

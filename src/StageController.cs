@@ -148,8 +148,6 @@ public class StageController : MonoBehaviour {
                 break;
             // スライム
             case 50:
-                // The player and a slime spawn on the same cell.
-                playerSpawn( _x, _y );
                 slimeSpawn( _x, _y );
                 break;
             // プレイヤー

@@ -55,7 +55,7 @@ public class TimeKeeper : MonoBehaviour {
         }
 
         // 一つ前に移動したタイミングを初期化
-        previousTapTime = Time.time - eighthNote - JustTimingRange;
+        previousTapTime = - eighthNote - JustTimingRange;
 
         Debug.Log ( SaveDataManager.TimingVolumeLoad () );
         BeatOffset = SaveDataManager.TimingVolumeLoad ();

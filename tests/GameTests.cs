@@ -16,6 +16,7 @@ public class GameTests : Play
 
         SaveDataManager.SetStarFlag(1, 120, true);
         Stage(2);
+        Assert.Single(Host.Dump().Split('\n'), l => l.StartsWith("Stage/Player(Clone) ("));
         Assert.Equal(new Vector2(2, 28), PlayerTile);
         Assert.Equal(new Vector2(12, 28), Tile("Stairs(Clone)"));
         Assert.Equal(new Vector2(7, 28), Tile("Door(Clone)"));
@@ -91,7 +92,7 @@ public class GameTests : Play
         Host.Wait(2);
         Assert.True(Tile("FreeSlime(Clone)").x < 10);
         Tap(2);
-        Assert.Equal(new Vector2(2, 28), Tile("Slime(Clone)"));
+        Assert.Equal(new Vector2(1, 28), Tile("Slime(Clone)"));
         Tap(2);
         Tap(2);
         Host.Wait(5);
