@@ -26,14 +26,14 @@ public static class SaveDataManager
     }
 
     /// <summary>
-    /// The timing offset in seconds, read back by TimingVolumeLoad.
+    /// The timing offset in seconds, read back by TimingValueLoad.
     /// </summary>
     public static void TimingValueSave(float _timingValue)
     {
         PlayerPrefs.SetFloat("TimingValue", _timingValue);
     }
 
-    public static float TimingVolumeLoad()
+    public static float TimingValueLoad()
     {
         return PlayerPrefs.GetFloat("TimingValue", 0.0f);
     }

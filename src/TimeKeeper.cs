@@ -57,8 +57,8 @@ public class TimeKeeper : MonoBehaviour {
         // 一つ前に移動したタイミングを初期化
         previousTapTime = - eighthNote - JustTimingRange;
 
-        Debug.Log ( SaveDataManager.TimingVolumeLoad () );
-        BeatOffset = SaveDataManager.TimingVolumeLoad ();
+        Debug.Log ( SaveDataManager.TimingValueLoad () );
+        BeatOffset = SaveDataManager.TimingValueLoad ();
 
         entry = new EventTrigger.Entry();
 		entry.eventID = EventTriggerType.PointerDown;

@@ -32,9 +32,9 @@ public class TimingWindowController : MonoBehaviour {
 	void Start () 
 	{
 		charset = Resources.LoadAll<Sprite>("Sprite/Charset");
-		TimingRefresh(SaveDataManager.TimingVolumeLoad());
+		TimingRefresh(SaveDataManager.TimingValueLoad());
 
-		tempTimingValue = SaveDataManager.TimingVolumeLoad();
+		tempTimingValue = SaveDataManager.TimingValueLoad();
 	}
 
 
@@ -123,7 +123,7 @@ public class TimingWindowController : MonoBehaviour {
 		nowActive = false;
 
 		// Unsaved edits are dropped, so reopening shows the stored value.
-		tempTimingValue = SaveDataManager.TimingVolumeLoad();
-		TimingRefresh(SaveDataManager.TimingVolumeLoad());
+		tempTimingValue = SaveDataManager.TimingValueLoad();
+		TimingRefresh(SaveDataManager.TimingValueLoad());
 	}
 }

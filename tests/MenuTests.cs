@@ -83,7 +83,7 @@ public class MenuTests : Play
         Assert.EndsWith("sprite=Charset_1", Shown("TimingWindow/FirstDigit"));
         Click("OKButton");
         Assert.Null(Shown("TimingWindow"));
-        Assert.Equal(-0.021f, SaveDataManager.TimingVolumeLoad(), 4);
+        Assert.Equal(-0.021f, SaveDataManager.TimingValueLoad(), 4);
 
         Click("OKButton");
         for (int i = 0; i < 101; i++) Click("Plus10");
@@ -93,7 +93,7 @@ public class MenuTests : Play
         Click("ReSetButton");
         Assert.EndsWith("sprite=Charset_0", Shown("TimingWindow/FirstDigit"));
         Click("BackButton");
-        Assert.Equal(-0.021f, SaveDataManager.TimingVolumeLoad(), 4);
+        Assert.Equal(-0.021f, SaveDataManager.TimingValueLoad(), 4);
 
         Stage(1);
         Assert.Equal(-0.021f, Object.FindObjectOfType<TimeKeeper>().BeatOffset, 4);
