@@ -334,14 +334,14 @@ public class StageController : MonoBehaviour {
             // 有効化されている敵のみ判定
             if( enemy.activeSelf ) {
                 // 座標を取得
-                Vector2 pPosition = enemy.GetComponent<RectTransform>().localPosition;
+                Vector2 enemyPosition = enemy.GetComponent<RectTransform>().localPosition;
 
                 // 同じ場所にいるかチェック
-                if( GetPlayerPosition() == pPosition
+                if( GetPlayerPosition() == enemyPosition
                     && !StageState.GetOwnedItem( 5 ) ) {
                     // ゲームオーバー処理を呼び出し
                     WindowUI.GameOver();
-                } else if( GetPlayerPosition() == pPosition
+                } else if( GetPlayerPosition() == enemyPosition
                          && StageState.GetOwnedItem( 5 ) ) {
                     // Owned item 5 absorbs one hit: the enemy is removed and the item is used up.
                     seSource.PlaySE( "SE_与ダメ" );
@@ -442,21 +442,21 @@ public class StageController : MonoBehaviour {
     /// <param name="_x">X位置の番号</param>
     /// <param name="_y">Y位置の番号</param>
     void StairsSpawn( int _x, int _y, int _spritesID ) {
-        GameObject item = Instantiate(
+        GameObject stairs = Instantiate(
             StairsPrefab,
             this.transform.position,
             this.transform.rotation
         ) as GameObject;
 
-        item.transform.SetParent( this.gameObject.transform );
-            item.transform.localScale = new Vector3(1,1,1);
-        item.GetComponent<RectTransform> ().localPosition = new Vector2(
+        stairs.transform.SetParent( this.gameObject.transform );
+            stairs.transform.localScale = new Vector3(1,1,1);
+        stairs.GetComponent<RectTransform> ().localPosition = new Vector2(
             PositionConverter.SpriteToTransformX( _x ), 
             PositionConverter.SpriteToTransformY( _y )
 	    );
 
         // 変数int spritesIDを渡す
-        item.GetComponent<StairsController>().SpriteID = _spritesID;
+        stairs.GetComponent<StairsController>().SpriteID = _spritesID;
     }
 
     /// <summary>
