@@ -227,8 +227,6 @@ public static class CollisionManager
     /// </summary>
     public static int CollisionDirectionCount(int _x, int _y)
     {
-        int collision = GetCollisionID(_x, _y);
-
         int tempCount = 0;
         for (int i = 0; i <= 3; i++)
         {

@@ -22,7 +22,6 @@ public class MapCreate : MonoBehaviour {
 	public void Start()
 	{
 		//現在ステージマップ番号を元にマップデータを読み込む
-		float ProcessStageTime = Time.time;
 		string LoadStagePath = "StageData/" + StageState.GetCurrentStageDataNumToString();
 		Map mapData = XmlReader.LoadFromXml<Map>(LoadStagePath);
 

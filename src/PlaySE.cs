@@ -15,7 +15,7 @@ public class PlaySE : MonoBehaviour {
         // ＳＥ用Objが無い場合は新規作成する
         if(seSource == null) {
             // The prefab is expected to provide the SEController that SE_Click looks up.
-            GameObject seControllerCreater = (GameObject)Instantiate(sePrefab,
+            Instantiate(sePrefab,
                         this.transform.position, this.transform.rotation);
         }
     }

@@ -30,9 +30,6 @@ public class XmlReader
 		XmlSerializer serializer = new XmlSerializer (typeof(T));
 		StringReader reader = new StringReader(xmlData.text);
 
-		object result = serializer.Deserialize(reader);
-
-		T data = (T)result;
-		return data;
+		return (T)serializer.Deserialize(reader);
 	}
 }
