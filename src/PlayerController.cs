@@ -326,7 +326,7 @@ public class PlayerController : MonoBehaviour
             case var _spriteID when _spriteID >= (int)Sprite.item1 && _spriteID <= (int)Sprite.item7:
                 // Items are numbered from 0, so item tile IDs start at 33; door keys are items 0
                 // to 4, sword and shield are 5 and 6.
-                StageState.SetOwnedItem(_spriteID - 33, true);
+                StageState.SetOwnedItem(_spriteID - (int)Sprite.item1, true);
                 stageController.ItemDespawn(_spriteID);
                 break;
 
