@@ -29,14 +29,14 @@ public class SpeedLineController : MonoBehaviour {
     public void EnableLine( int _beatNum, float _eighthNote ) {
         // The line stays up for two thirds of an eighth note, e.g. 0.25 s at 120 BPM gives about
         // 0.167 s, so it is gone before the next beat.
-        StartCoroutine( coFlashArrow( _beatNum, _eighthNote / 1.5f ) );
+        StartCoroutine( coEnableLine( _beatNum, _eighthNote / 1.5f ) );
     }
 
     /// <summary>
     /// 点滅用コルーチン
     /// </summary>
     /// <param name="_beatNum">現在のBeat数</param>
-    IEnumerator coFlashArrow( int _beatNum, float _displayTime ) {
+    IEnumerator coEnableLine( int _beatNum, float _displayTime ) {
         // A beat index outside 0 to 3 shows no line, but DisabledLine still runs after the wait.
         switch( _beatNum ) {
             case 0:

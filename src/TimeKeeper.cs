@@ -69,16 +69,16 @@ public class TimeKeeper : MonoBehaviour {
         Debug.Log ("元BeatOffset : " + BeatOffset);
         // Reduces the offset to under one eighth note while keeping its sign, e.g. 0.6 s at 0.25 s
         // gives 0.1 and beat 2; -0.6 gives -0.1.
-        float floatNum = BeatOffset / eighthNote;
+        float offsetInEighthNotes = BeatOffset / eighthNote;
         if( BeatOffset < 0 ) {
-            BeatOffset = BeatOffset - -Mathf.Floor ( Mathf.Abs ( floatNum ) ) * eighthNote;
-            Debug.Log ("再計算後BeatOffset" + -Mathf.Floor ( Mathf.Abs ( floatNum ) ));
+            BeatOffset = BeatOffset - -Mathf.Floor ( Mathf.Abs ( offsetInEighthNotes ) ) * eighthNote;
+            Debug.Log ("再計算後BeatOffset" + -Mathf.Floor ( Mathf.Abs ( offsetInEighthNotes ) ));
         } else {
-            BeatOffset = BeatOffset - Mathf.Floor ( Mathf.Abs ( floatNum ) ) * eighthNote;
-            Debug.Log ("再計算後BeatOffset" + Mathf.Floor ( Mathf.Abs ( floatNum ) ));
+            BeatOffset = BeatOffset - Mathf.Floor ( Mathf.Abs ( offsetInEighthNotes ) ) * eighthNote;
+            Debug.Log ("再計算後BeatOffset" + Mathf.Floor ( Mathf.Abs ( offsetInEighthNotes ) ));
         }
         // The beat counter starts from the number of whole eighth notes removed, modulo 4.
-        beatNum = (int)Mathf.Floor ( Mathf.Abs ( floatNum ) ) % 4;
+        beatNum = (int)Mathf.Floor ( Mathf.Abs ( offsetInEighthNotes ) ) % 4;
 
         // 最初の拍の時間
         nextEighthTime = BeatOffset;
